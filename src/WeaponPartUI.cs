@@ -514,9 +514,11 @@ public class WeaponPartUI : MonoBehaviour
             }
             else
             {
-                // Appends requestCount - Count items, e.g. Count 2 and requestCount 4 gives i = 1
-                // and 2, so two new items. The existing ones stay inactive from the loop above,
-                // and the loop at the end only runs InitUIByPartDAta on them.
+                // Shows the existing items, then appends requestCount - Count items, e.g. Count 2
+                // and requestCount 4 gives i = 1 and 2, so two new items. The loop at the end runs
+                // InitUIByPartDAta on all of them.
+                for (int i = 0; i < m_materItems.Count; i++)
+                    m_materItems[i].gameObject.SetActive(true);
                 for (int i = m_materItems.Count - 1; i < requestCount-1; i++)
                 {
                     GameObject item = Instantiate(m_materItemPrefab);
