@@ -32,15 +32,15 @@ public class WeaponPartUI : MonoBehaviour
     Button m_upgradeBtn;
     Button m_diamondUpgradeBtn;
     Text m_diamondText;
-    Text m_localText_4;
+    Text m_partInfoNameText;
 
-    HorizontalLayoutGroup m_horizontallGrid;
+    HorizontalLayoutGroup m_horizontalGrid;
     GameObject m_materItemPrefab;
 
     Text m_typeName;
     Text m_weaponName;
 
-    Transform[] m_startArray;
+    Transform[] m_starArray;
     Transform m_arrows;
     Transform m_gold;
     GameObject m_max;
@@ -80,18 +80,18 @@ public class WeaponPartUI : MonoBehaviour
         m_curAccuracy = transform.Find("partInfo/accuracy/curText").GetComponent<Text>();
         m_nextAccuracy = transform.Find("partInfo/accuracy/nextText").GetComponent<Text>();
         m_needGold = transform.Find("partInfo/buttonGrid/upgradeButton/gold/costGoldNumber").GetComponent<Text>();
-        m_localText_4 = transform.Find("partInfo/localize/Text_4").GetComponent<Text>();
+        m_partInfoNameText = transform.Find("partInfo/localize/Text_4").GetComponent<Text>();
 
         m_upgradeBtn = transform.Find("partInfo/buttonGrid/upgradeButton").GetComponent<Button>();
         m_diamondUpgradeBtn = transform.Find("partInfo/buttonGrid/diamondUpgrade").GetComponent<Button>();
         m_diamondText = transform.Find("partInfo/buttonGrid/diamondUpgrade/numText").GetComponent<Text>();
 
-        m_horizontallGrid = transform.Find("partInfo/grid").GetComponent<HorizontalLayoutGroup>();
+        m_horizontalGrid = transform.Find("partInfo/grid").GetComponent<HorizontalLayoutGroup>();
 
         m_typeName = transform.Find("name/typeNameText").GetComponent<Text>();
         m_weaponName = transform.Find("name/weaponNameText").GetComponent<Text>();
 
-        m_startArray = transform.Find("start").GetComponentsInChildren<Transform>();
+        m_starArray = transform.Find("start").GetComponentsInChildren<Transform>();
         m_nameText = transform.Find("partInfo/nameText").GetComponent<Text>();
         m_arrows = transform.Find("partInfo/arrow");
         m_gold = transform.Find("partInfo/buttonGrid/upgradeButton/gold");
@@ -219,17 +219,17 @@ public class WeaponPartUI : MonoBehaviour
         m_typeName.text = wpnConfig.Instance().getById(m_weaponID.ToString(), "wpn_name");
         m_weaponName.text = wpnConfig.Instance().getById(m_weaponID.ToString(), "type_name");
 
-        for (int i = 0; i < m_startArray.Length; i++)
+        for (int i = 0; i < m_starArray.Length; i++)
         {
-            m_startArray[i].gameObject.SetActive(false);
+            m_starArray[i].gameObject.SetActive(false);
         }
         int star = wpnConfig.Instance().getIntById(m_weaponID.ToString(), "highest_star");
         // The bound is inclusive, so star + 1 entries are enabled, e.g. highest_star 2 shows
-        // three. m_startArray comes from GetComponentsInChildren, which also returns the "start"
+        // three. m_starArray comes from GetComponentsInChildren, which also returns the "start"
         // transform itself at index 0.
         for (int i = 0; i <= star; i++)
         {
-            m_startArray[i].gameObject.SetActive(true);
+            m_starArray[i].gameObject.SetActive(true);
         }
     }
 
@@ -248,7 +248,7 @@ public class WeaponPartUI : MonoBehaviour
         m_nextFire.gameObject.SetActive(true);
         m_nextDamage.gameObject.SetActive(true);
         m_nextAccuracy.gameObject.SetActive(true);
-        m_horizontallGrid.gameObject.SetActive(true);
+        m_horizontalGrid.gameObject.SetActive(true);
         m_arrows.gameObject.SetActive(true);
         m_upgradeBtn.gameObject.SetActive(true);
         m_gold.gameObject.SetActive(true);
@@ -286,7 +286,7 @@ public class WeaponPartUI : MonoBehaviour
         m_curFire.text = (WeaponDataManager.instance.m_curPartData.m_combat).ToString();
         m_curDamage.text = (WeaponDataManager.instance.m_curPartData.m_attack).ToString();
         m_diamondText.text = WeaponDataManager.instance.m_curPartData.m_needDiamond.ToString();
-        m_localText_4.text = partInfoNames[index - 1];
+        m_partInfoNameText.text = partInfoNames[index - 1];
         
         m_diamondUpgradeBtn.gameObject.SetActive(WeaponDataManager.instance.IsShowQuickUpgrade());
         float acc = wpn_parts.Instance().getFloatById(WeaponDataManager.instance.GetPartTrueID(index).ToString(), m_textExcelAtts[index-1]);
@@ -332,7 +332,7 @@ public class WeaponPartUI : MonoBehaviour
             m_nextFire.gameObject.SetActive(false);
             m_nextDamage.gameObject.SetActive(false);
             m_nextAccuracy.gameObject.SetActive(false);
-            m_horizontallGrid.gameObject.SetActive(false);
+            m_horizontalGrid.gameObject.SetActive(false);
             m_arrows.gameObject.SetActive(false);
             m_upgradeBtn.gameObject.SetActive(false);
             m_diamondUpgradeBtn.gameObject.SetActive(false);
@@ -487,7 +487,7 @@ public class WeaponPartUI : MonoBehaviour
 
         if(m_materItemPrefab == null)
         {
-            m_materItemPrefab = m_horizontallGrid.transform.Find("materItem").gameObject;
+            m_materItemPrefab = m_horizontalGrid.transform.Find("materItem").gameObject;
 
 
             // Built only on the first call that needs materials, and sized to that part's
@@ -498,7 +498,7 @@ public class WeaponPartUI : MonoBehaviour
                 GameObject item = Instantiate(m_materItemPrefab);
                 EquipMaterItem it = item.GetComponent<EquipMaterItem>();
                 item.gameObject.SetActive(true);
-                item.transform.SetParent(m_horizontallGrid.transform);
+                item.transform.SetParent(m_horizontalGrid.transform);
                 item.transform.localPosition = Vector3.zero;
                 item.transform.localRotation = Quaternion.identity;
                 item.transform.localScale = Vector3.one;
@@ -524,7 +524,7 @@ public class WeaponPartUI : MonoBehaviour
                     GameObject item = Instantiate(m_materItemPrefab);
                     EquipMaterItem it = item.GetComponent<EquipMaterItem>();
                     item.gameObject.SetActive(true);
-                    item.transform.parent = m_horizontallGrid.transform;
+                    item.transform.parent = m_horizontalGrid.transform;
                     item.transform.localPosition = Vector3.zero;
                     item.transform.localRotation = Quaternion.identity;
                     item.transform.localScale = Vector3.one;
