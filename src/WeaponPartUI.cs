@@ -118,7 +118,7 @@ public class WeaponPartUI : MonoBehaviour
 
         // One button per part, named "1" to "7". Both the name and the m_upIdentify key map the
         // button back to its part.
-        m_partItems = new Button[7];
+        m_partItems = new Button[PARTSNUM];
         for (int i = 1; i <= PARTSNUM; i++)
         {
 
@@ -301,7 +301,7 @@ public class WeaponPartUI : MonoBehaviour
 
         // Runs before the max check, so materials load even at max level. The max branch then
         // hides the grid.
-        LoadMaters((int)WeaponDataManager.instance.m_curPartData.m_reqestCount, WeaponDataManager.instance.m_curPartData);
+        LoadMaters(WeaponDataManager.instance.m_curPartData.m_reqestCount, WeaponDataManager.instance.m_curPartData);
 
         if (!WeaponDataManager.instance.IsWeaponPartMax(index))
         {
@@ -339,7 +339,6 @@ public class WeaponPartUI : MonoBehaviour
             m_gold.gameObject.SetActive(false);
             m_onceButton.gameObject.SetActive(false);
             m_max.SetActive(true);
-            m_onceButton.gameObject.SetActive(false);
             m_noMaters.SetActive(false);
         }
         // Refreshes every part's marker, since an upgrade can change whether other parts can be
@@ -355,8 +354,6 @@ public class WeaponPartUI : MonoBehaviour
         AudioMusicManager.PlayEffectByID("UI_button",m_audio);
 
         GuideManager.Instance().SetGuideModeStatus(1);
-        int index = 0;
-        int.TryParse(m_curSelectBtn.name, out index);
         // The static flag lets OnceUpdate tell this purchase apart from other player-data changes.
         // The upgrade itself happens elsewhere after ShopBuy.
         BuyManager.OnceUpgrade = 1;
@@ -392,7 +389,7 @@ public class WeaponPartUI : MonoBehaviour
         WeaponDataManager.instance.OnceUpgradeAllMax();
         UpdatePartInfoUI(m_curSelectBtn);
         // Counts 40 per part, the same weight OnceUpdate uses for a single max, times seven parts.
-        UDActMgr.Instance.StatisticsData(EN_CDTYPE.UpgradeWeaponPart, 7 * 40);
+        UDActMgr.Instance.StatisticsData(EN_CDTYPE.UpgradeWeaponPart, PARTSNUM * 40);
 
         m_upgradeParticle.gameObject.SetActive(true);
         m_upgradeParticle.Play();
@@ -442,7 +439,7 @@ public class WeaponPartUI : MonoBehaviour
         else
         {
             print("武器升级55555555");
-            PopUiManager.GetInstance().ShowPresentPopUI(PopUiManager.EN_PopType.e_CustomDialog, string.Format("升级材料不足，请前往关卡领取！"));
+            PopUiManager.GetInstance().ShowPresentPopUI(PopUiManager.EN_PopType.e_CustomDialog, "升级材料不足，请前往关卡领取！");
         }
     }
     //钻石升级
