@@ -64,8 +64,6 @@ public class WeaponPartUI : MonoBehaviour
     private Image m_partIcon;
     private Text m_levelText;
 
-    private static TimerUtil.Callback gp;
-
     void Awake()
     {
         m_partPrefab = transform.Find("part/grid/partItem").GetComponent<Button>();
