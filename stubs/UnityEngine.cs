@@ -211,8 +211,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
+        public void Play() { }
     }
 
     public static class Debug
@@ -239,12 +238,10 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; private set; }
-        public static float deltaTime { get; private set; }
 
         // The host runs one frame: time moves on and each active behaviour gets Update.
         public static void Frame(float seconds)
         {
-            deltaTime = seconds;
             time += seconds;
             GameObject.UpdateAll();
         }
