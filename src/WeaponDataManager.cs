@@ -40,8 +40,9 @@ public class WeaponDataManager
     public void ChosePartByWeapon(int part)
     {
         ChoosePart((EN_WEAPONPART)part);
-        m_curPartData = ReadPart(GetPartTrueID(part));
-        m_nextPartData = IsWeaponPartMax(part) ? new ST_WEAPONPART() : ReadPart(GetPartTrueID(part) + 1);
+        int id = GetPartTrueID(part);
+        m_curPartData = ReadPart(id);
+        m_nextPartData = HasRow(id + 1) ? ReadPart(id + 1) : new ST_WEAPONPART();
     }
 
     int PartRowID(int weaponID, int part)
